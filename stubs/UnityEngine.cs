@@ -315,7 +315,7 @@ namespace UnityEngine
                 invokes.Remove(due);
                 if (objects.Contains(due.script.gameObject)) Call(due.script, due.method);
             }
-            foreach (var script in objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+            foreach (var script in objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
             {
                 if (!script.live || !script.enabled) continue;
                 if (!script.started)

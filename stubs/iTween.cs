@@ -62,9 +62,8 @@ public class iTween : MonoBehaviour
         }
         float done = time > 0 ? System.Math.Min(1f, (elapsed - delay) / time) : 1f;
         var goal = kind == "alpha" ? new Vector3(Number("alpha"), 0, 0) : (Vector3)args[kind];
-        var end = kind == "amount" ? home : goal;
-        var now = done >= 1 ? end : kind != "amount" ? Vector3.Lerp(from, goal, done)
-            : home + Vector3.Scale(goal, new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f)));
+        var now = kind != "amount" ? (done < 1 ? Vector3.Lerp(from, goal, done) : goal)
+            : done < 1 ? home + Vector3.Scale(goal, new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f))) : home;
         if (kind == "scale") transform.localScale = now;
         else if (kind == "alpha") renderer.alpha = now.x;
         else transform.position = now;
