@@ -39,6 +39,7 @@ public class PlantManager : MonoBehaviour
     public float T;
     public float t;
     bool IsOver = false;
+    float SlideTime = -1f;
     public tk2dClippedSprite TimeLive;
     void OnEnable()
     {
@@ -149,9 +150,11 @@ public class PlantManager : MonoBehaviour
                 break;
         }
         // When the touch area reaches the top it slides back to the start and LevelUp fires as the
-        // tween begins.
-        if (TouchArea.transform.localPosition.y >= 1.98)
+        // tween begins; a slide is queued only when the last one (1 second) is over, so LevelUp fires
+        // once for each climb.
+        if (TouchArea.transform.localPosition.y >= 1.98 && time - SlideTime > 1f)
         {
+            SlideTime = time;
             iTween.MoveTo(TouchArea.gameObject, iTween.Hash("position", StartPos, "time", 1f, "onstart", "LevelUp", "onstartparams", "End", "onstarttarget", gameObject));
         }
     }
@@ -380,7 +383,7 @@ public class PlantManager : MonoBehaviour
             this.GetComponent<tk2dSprite>().SetSprite(PlantColor);
         }
 
-        else
+        else if (IsOver == false)
         {
             Over();
         }
