@@ -233,7 +233,7 @@ public class PlantManager : MonoBehaviour
         iTween.ScaleTo(this.gameObject, iTween.Hash("scale", EndScale * 0.6f, "Time", 0.1, "delay", 0.5));
         iTween.ScaleTo(this.gameObject, iTween.Hash("scale", EndScale * 0.2f, "Time", 0.2, "delay", 0.6));
         iTween.ScaleTo(this.gameObject, iTween.Hash("scale", EndScale * 0.4f, "Time", 0.1, "delay", 0.8));
-        iTween.ScaleTo(this.gameObject, iTween.Hash("scale", EndScale * 0f, "Time", 0.2, "delay", 0.9));
+        iTween.ScaleTo(this.gameObject, iTween.Hash("scale", StartScale, "Time", 0.2, "delay", 0.9));
 
     }
 
