@@ -7,8 +7,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// The jobs, one short test each, then the rules they rest on; all through the host's scene, driven
-/// with the host's commands as a player would.
+/// What the game does, from the title to the ending, then the rules behind it; all through the host's
+/// scene, driven with the host's commands as a player would.
 public class GameTests
 {
     public GameTests() => Host.Build();
